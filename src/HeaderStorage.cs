@@ -78,7 +78,7 @@ namespace ImageDataAdapter
                 {
 
                     byte[] byteData = System.Text.Encoding.UTF8.GetBytes(Utils.GetEncodedString(dataText));
-                    PropertyItem pItem = imageData.PropertyItems[0];
+                    PropertyItem pItem = imageData.PropertyItems.Length > 0 ? imageData.PropertyItems[0] : (PropertyItem)Activator.CreateInstance(typeof(PropertyItem), true);
                     pItem.Id = Utils.HEADER_ID;
                     pItem.Type = 1;
                     pItem.Len = byteData.Length;

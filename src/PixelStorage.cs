@@ -39,7 +39,7 @@ namespace ImageDataAdapter
                         for (int v = 0; v < imageData.Height; v++)
                         {
                             Color pColor = imageData.GetPixel(h, v);
-                            if (this.LongOperationCurrent % Utils.DATA_PIXEL_DENSITY == 0 && dataCount < data.Length)
+                            if (this.LongOperationCurrent % Utils.DATA_PIXEL_DENSITY == 0 && dataCount < data.Length && !(h == 3 && v == 2))
                             {
                                 data[dataCount] = pColor.G;
                                 dataCount++;
@@ -55,7 +55,7 @@ namespace ImageDataAdapter
                 }
             }
 
-            return (new ASCIIEncoding()).GetString(data);
+            return (new UTF8Encoding()).GetString(data);
         }
 
         public void SaveDataIntoImage(string dataText)
@@ -63,7 +63,7 @@ namespace ImageDataAdapter
             if (imageData != null)
             {
                 //data to save into image
-                byte[] data = (new ASCIIEncoding()).GetBytes(dataText);
+                byte[] data = (new UTF8Encoding()).GetBytes(dataText);
 
                 this.LongOperationMax = (imageData.Size.Height * imageData.Size.Width);
                 this.LongOperationCurrent = 0;
@@ -73,7 +73,7 @@ namespace ImageDataAdapter
                 {
                     for (int v = 0; v < imageData.Height; v++)
                     {
-                        if (this.LongOperationCurrent % Utils.DATA_PIXEL_DENSITY == 0 && dataCount < data.Length)
+                        if (this.LongOperationCurrent % Utils.DATA_PIXEL_DENSITY == 0 && dataCount < data.Length && !(h == 3 && v == 2))
                         {
 
                             Color pColor = imageData.GetPixel(h, v);
@@ -87,6 +87,10 @@ namespace ImageDataAdapter
                 }//end h
 
 
+                if (dataCount < data.Length)
+                {
+                    throw new Exception("Cannot Save Data Larger Than Image");
+                }
                 SetDataSizeInImage(dataCount);
             }
         }
@@ -109,7 +113,7 @@ namespace ImageDataAdapter
             }
             else if (dataSize > 705)
             {
-                imageData.SetPixel(3, 2, Color.FromArgb(255, 255, 255));
+                throw new Exception("Cannot Save Data Size Above 765");
             }
         }
 

@@ -7,7 +7,6 @@ using Xunit;
 
 namespace ImageDataAdapter.Tests
 {
-    // Images are 100x80: a height that does not end in 6 keeps pixel (3,2) off the data pixels.
     public class ImageDataAdapterTests
     {
         #region helpers
@@ -24,18 +23,22 @@ namespace ImageDataAdapter.Tests
 
         #region pixel storage
 
-        [Fact]
-        public void PixelTextComesBackAfterPngSaveAndLoad()
+        // A height ending in 6 puts pixel (3,2) on a data pixel.
+        [Theory]
+        [InlineData(80, "Hidden in green")]
+        [InlineData(80, "Café crème")]
+        [InlineData(256, "The quick brown fox jumps over the lazy dog. The quick brown fox jumps over the lazy dog.")]
+        public void PixelTextComesBackAfterPngSaveAndLoad(int height, string text)
         {
             PixelStorage storage = new PixelStorage();
-            storage.ImageData = new Bitmap(100, 80);
+            storage.ImageData = new Bitmap(100, height);
 
-            storage.SaveDataIntoImage("Hidden in green");
+            storage.SaveDataIntoImage(text);
 
-            Assert.Equal(8000, storage.LongOperationMax);
-            Assert.Equal(8000, storage.LongOperationCurrent);
+            Assert.Equal(100 * height, storage.LongOperationMax);
+            Assert.Equal(100 * height, storage.LongOperationCurrent);
             storage.ImageData = SavedAndLoadedAsPng(storage.ImageData);
-            Assert.Equal("Hidden in green", storage.GetDataFromImage());
+            Assert.Equal(text, storage.GetDataFromImage());
             Assert.Equal(storage.LongOperationMax, storage.LongOperationCurrent);
         }//end method
 
@@ -55,17 +58,15 @@ namespace ImageDataAdapter.Tests
             Assert.Equal(size, storage.GetDataFromImage().Length);
         }//end method
 
-        [Fact]
-        public void TextLongerThan765BytesIsCutAt765()
+        [Theory]
+        [InlineData(100, 80, 800)]
+        [InlineData(50, 50, 300)]
+        public void TextThatCannotBeStoredWhollyThrows(int width, int height, int length)
         {
-            string text = new string('x', 700) + new string('y', 100);
             PixelStorage storage = new PixelStorage();
-            storage.ImageData = new Bitmap(100, 80);
+            storage.ImageData = new Bitmap(width, height);
 
-            storage.SaveDataIntoImage(text);
-
-            Assert.Equal(Color.FromArgb(255, 255, 255).ToArgb(), storage.ImageData.GetPixel(3, 2).ToArgb());
-            Assert.Equal(text.Substring(0, 765), storage.GetDataFromImage());
+            Assert.Throws<Exception>(() => storage.SaveDataIntoImage(new string('x', length)));
         }//end method
 
         #endregion
@@ -96,13 +97,16 @@ namespace ImageDataAdapter.Tests
         }//end method
 
         [Fact]
-        public void SettingHeaderOnImageWithoutPropertyItemsThrows()
+        public void HeaderIsSavedOnPngWithoutPropertyItems()
         {
+            // a 1x1 PNG with no chunks but IHDR, IDAT and IEND
+            byte[] plainPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR42mNgYGAAAAAEAAHI6uv5AAAAAElFTkSuQmCC");
             HeaderStorage storage = new HeaderStorage();
-            storage.ImageData = new Bitmap(100, 80);
+            storage.ImageData = new Bitmap(new MemoryStream(plainPng));
 
-            Exception e = Assert.Throws<Exception>(() => storage.SetImageHeader("Secret header"));
-            Assert.Equal("Cannot Save Image Header", e.Message);
+            storage.SetImageHeader("Secret header");
+
+            Assert.Equal("Secret header", storage.GetImageHeader());
         }//end method
 
         [Fact]
