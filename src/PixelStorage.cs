@@ -111,7 +111,7 @@ namespace ImageDataAdapter
             {
                 imageData.SetPixel(3, 2, Color.FromArgb(255, 255, dataSize - 510));
             }
-            else if (dataSize > 705)
+            else if (dataSize > 765)
             {
                 throw new Exception("Cannot Save Data Size Above 765");
             }
