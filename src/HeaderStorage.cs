@@ -31,7 +31,7 @@ namespace ImageDataAdapter
 			//Get only the Header Tag - Id 5050
                         if (pItem.Id == Utils.HEADER_ID)
                         {
-                            data = Utils.GetDecodedString(System.Text.Encoding.UTF8.GetString(pItem.Value));
+                            data = Utils.GetDecodedString(Encoding.UTF8.GetString(pItem.Value));
                         }
                     }
                 }
@@ -55,7 +55,7 @@ namespace ImageDataAdapter
                     PropertyItem[] pItems = imageData.PropertyItems;
                     foreach (PropertyItem pItem in pItems)
                     {
-                        data = data + "ID " + pItem.Id + ":  Type: " + pItem.Type + " Len: " + pItem.Len + " Value: " + (new ASCIIEncoding()).GetString(pItem.Value) + "\n";
+                        data = data + "ID " + pItem.Id + ":  Type: " + pItem.Type + " Len: " + pItem.Len + " Value: " + Encoding.ASCII.GetString(pItem.Value) + "\n";
                     }
                 }
                 catch (Exception e)
@@ -77,7 +77,7 @@ namespace ImageDataAdapter
                 try
                 {
 
-                    byte[] byteData = System.Text.Encoding.UTF8.GetBytes(Utils.GetEncodedString(dataText));
+                    byte[] byteData = Encoding.UTF8.GetBytes(Utils.GetEncodedString(dataText));
                     PropertyItem pItem = imageData.PropertyItems.Length > 0 ? imageData.PropertyItems[0] : (PropertyItem)Activator.CreateInstance(typeof(PropertyItem), true);
                     pItem.Id = Utils.HEADER_ID;
                     pItem.Type = 1;

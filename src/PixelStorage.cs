@@ -55,7 +55,7 @@ namespace ImageDataAdapter
                 }
             }
 
-            return (new UTF8Encoding()).GetString(data);
+            return Encoding.UTF8.GetString(data);
         }
 
         public void SaveDataIntoImage(string dataText)
@@ -63,7 +63,7 @@ namespace ImageDataAdapter
             if (imageData != null)
             {
                 //data to save into image
-                byte[] data = (new UTF8Encoding()).GetBytes(dataText);
+                byte[] data = Encoding.UTF8.GetBytes(dataText);
 
                 this.LongOperationMax = (imageData.Size.Height * imageData.Size.Width);
                 this.LongOperationCurrent = 0;
@@ -121,7 +121,7 @@ namespace ImageDataAdapter
         public Color HideByteInPixel(byte dataToHide, Color pixelColor)
         {
             int red = pixelColor.R;
-            int green = Convert.ToInt32(dataToHide);
+            int green = dataToHide;
             int blue = pixelColor.B;
 
             return Color.FromArgb(red, green, blue);
