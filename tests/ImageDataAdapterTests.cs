@@ -46,7 +46,7 @@ namespace ImageDataAdapter.Tests
         [InlineData(200, 200, 0, 0)]
         [InlineData(300, 255, 45, 0)]
         [InlineData(600, 255, 255, 90)]
-        public void DataSizeIsSpreadOverRedGreenBlueOfPixel32(int size, int red, int green, int blue)
+        public void DataSizeIsSpreadOverRedGreenBlueOfTheSizePixel(int size, int red, int green, int blue)
         {
             PixelStorage storage = new PixelStorage();
             storage.ImageData = new Bitmap(100, 80);
