@@ -78,7 +78,8 @@ namespace ImageDataAdapter
                 {
 
                     byte[] byteData = Encoding.UTF8.GetBytes(Utils.GetEncodedString(dataText));
-                    PropertyItem pItem = imageData.PropertyItems.Length > 0 ? imageData.PropertyItems[0] : (PropertyItem)Activator.CreateInstance(typeof(PropertyItem), true);
+                    PropertyItem[] pItems = imageData.PropertyItems;
+                    PropertyItem pItem = pItems.Length > 0 ? pItems[0] : (PropertyItem)Activator.CreateInstance(typeof(PropertyItem), true);
                     pItem.Id = Utils.HEADER_ID;
                     pItem.Type = 1;
                     pItem.Len = byteData.Length;
